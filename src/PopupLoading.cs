@@ -1,0 +1,17 @@
+using GarnoNo.Popup;
+using UnityEngine;
+
+
+    /// <summary>
+    /// All behaviour comes from PopupBase; this type adds nothing.
+    /// </summary>
+    public class PopupLoading : PopupBase {
+        public PopupLoading() { }
+        void Start() {
+
+        }
+        void Update() {
+
+        }
+
+    }
