@@ -81,6 +81,8 @@ public class EndGamePanel : RGMonoBehaviour {
         }
     }
 
+    private void PopSound() => SoundManager.PlaySound(AudioTypes.Pop);
+
     private void PopElementIn(GameObject element, float time, float delay) {
         iTween.ScaleTo(element, iTween.Hash("scale", new Vector3(1f, 1f, 1f), "easetype", iTween.EaseType.easeOutBack, "time", time, "onstarttarget", gameObject, "onstart", "PopSound", "delay", delay));
     }

@@ -143,6 +143,8 @@ public class LevelFinishUI : RGMonoBehaviour
 		StartCoroutine(RubyParticleRoutine(0));
 	}
 
+	void PopSound() => SoundManager.PlaySound(AudioTypes.Pop);
+
 	void PopElementIn(GameObject element, float time, float delay)
 	{
 		iTween.ScaleTo(element,

@@ -1,11 +1,9 @@
 using GarnoNo;
-using GarnoNo.Analytics;
-using SimpleJSON;
 using UnityEngine;
 
 
 public enum MarketState { Selected, Unlocked, Buy, Watch, FollowBelvotec, FollowRuby }
-public enum UnlockType { None, Ruby, Video, FollowBelvotec, FollowRuby }
+public enum UnlockType { None, Ruby, Video, FollowBelvotec, FollowRuby, Waffle }
 
 
 [System.Serializable]

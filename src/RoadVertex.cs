@@ -1,9 +1,6 @@
 using UnityEngine;
-using Dreamteck.Splines;
 using GarnoNo;
-using DG.Tweening;
 using GarnoNo.Haptic;
-using GarnoNo.MessageBox;
 
 
 /// <summary>

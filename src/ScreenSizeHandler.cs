@@ -1,6 +1,5 @@
 using GarnoNo;
 using UnityEngine;
-using DG.Tweening;
 
 public class ScreenSizeHandler : RGMonoBehaviour
 {

@@ -1,12 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using GarnoNo;
 
 public class ScreenSplash : RGMonoBehaviour
 {
     public void FadeOut()
-    {	
+    {
+        iTween.ValueTo(gameObject, iTween.Hash("from", image.color.a, "to", 0f, "time", 1f, "delay", 0.5f, "onupdate", "OnColorUpdate"));
     }
 
     /// <summary>

@@ -136,6 +136,9 @@ public class StartMenuHandler : RGMonoBehaviour
         ));
     }
 
+    private void PopInSound() => SoundManager.PlaySound(AudioTypes.Pop);
+    private void PopOutSound() => SoundManager.PlaySound(AudioTypes.Pop);
+
     private void OnTapToStartUpdate(float value)
     {
         tapToStart.alpha = value;

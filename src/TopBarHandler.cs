@@ -136,6 +136,9 @@ public class TopBarHandler : RGMonoBehaviour
     }
     
 
+    private void PopInSound() => SoundManager.PlaySound(AudioTypes.Pop);
+    private void PopOutSound() => SoundManager.PlaySound(AudioTypes.Pop);
+
     private void PopElementIn(GameObject element, float time, float delay)
     {
         iTween.ScaleTo(element, iTween.Hash("scale", new Vector3(1f, 1f, 1f),
