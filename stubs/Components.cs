@@ -7,12 +7,10 @@ namespace UnityEngine;
 
 public static class Time
 {
-    internal static double t, realtime;
+    internal static double t;
     public static float deltaTime { get; internal set; }
     public static float time => (float)t;
     public static float timeScale { get; set; } = 1f;
-    public static float unscaledDeltaTime { get; internal set; }
-    public static float realtimeSinceStartup => (float)realtime;
     public static int frameCount { get; internal set; }
 }
 
@@ -20,7 +18,6 @@ public static class Debug
 {
     public static void Log(object message) => Engine.Output("log " + (message ?? "Null"));
     public static void LogError(object message) => Log(message);
-    public static void LogWarning(object message) => Log(message);
 }
 
 public static class PlayerPrefs
@@ -28,14 +25,9 @@ public static class PlayerPrefs
     static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
     public static int GetInt(string key, int defaultValue = 0) => prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
     public static float GetFloat(string key, float defaultValue = 0f) => prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-    public static string GetString(string key, string defaultValue = "") => prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     public static void SetInt(string key, int value) => prefs[key] = value;
     public static void SetFloat(string key, float value) => prefs[key] = value;
-    public static void SetString(string key, string value) => prefs[key] = value;
-    public static bool HasKey(string key) => prefs.ContainsKey(key);
-    public static void DeleteKey(string key) => prefs.Remove(key);
     public static void DeleteAll() => prefs.Clear();
-    public static void Save() { }
 }
 
 public static class Screen
@@ -65,14 +57,7 @@ public class Collider : Component { }
 
 public class Renderer : Component
 {
-    Material mat;
-    [NonSerialized] bool own;
-    // As in the engine, reading material gives this renderer its own copy of the material it was given.
-    public Material material
-    {
-        get { if (!own && mat != null) { mat = Object.Instantiate(mat); own = true; } return mat; }
-        set { mat = value; own = false; }
-    }
+    public Material material { get; set; }
 }
 
 public class MeshRenderer : Renderer { }
@@ -106,7 +91,6 @@ public class Material : Object
     public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
     public void SetColor(string name, Color value) => colors[name] = value;
     public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : Color.white;
-    internal override Object Copy() { var m = (Material)base.Copy(); m.colors = new Dictionary<string, Color>(colors); return m; }
 }
 
 public class Animator : Behaviour

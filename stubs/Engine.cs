@@ -26,19 +26,11 @@ public class Object
     public override bool Equals(object o) => ReferenceEquals(this, o);
     public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 
-    internal virtual Object Copy() => (Object)MemberwiseClone();
-
     public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
     public static T Instantiate<T>(T original, Transform parent) where T : Object
     {
-        var src = original as GameObject ?? (original as Component)?.gameObject;
-        if (src == null)
-        {
-            var copy = original.Copy();
-            copy.name = original.name + "(Clone)";
-            return (T)copy;
-        }
+        var src = original as GameObject ?? (original as Component).gameObject;
         var map = new Dictionary<object, object>();
         var root = Engine.Clone(src, map);
         root.name = src.name + "(Clone)";
@@ -121,15 +113,6 @@ public class GameObject : Object
         foreach (var c in comps.ToArray()) if (!c.destroyed) Engine.Send(c, methodName, value);
     }
 
-    public static GameObject Find(string path)
-    {
-        var parts = path.Trim('/').Split('/');
-        if (!path.Contains('/')) return Engine.Scene().FirstOrDefault(g => g.name == path && g.activeInHierarchy);
-        var t = Engine.roots.FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy)?.transform;
-        for (int i = 1; i < parts.Length && t != null; i++)
-            t = t.children.FirstOrDefault(c => c.name == parts[i] && c.gameObject.activeInHierarchy);
-        return t?.gameObject;
-    }
 }
 
 public class Component : Object
@@ -256,7 +239,6 @@ public class Transform : Component
         get => _parent == null ? localRotation : _parent.rotation * localRotation;
         set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
     }
-    public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
     public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
     public Vector3 forward => rotation * Vector3.forward;
 
@@ -309,8 +291,6 @@ public static class Engine
     {
         Time.deltaTime = (float)(Dt * Time.timeScale);
         Time.t += Dt * Time.timeScale;
-        Time.unscaledDeltaTime = (float)Dt;
-        Time.realtime += Dt;
         Time.frameCount++;
         UnityMainThreadDispatcher.Drain();
         var all = Behaviours().ToArray();
