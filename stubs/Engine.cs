@@ -152,7 +152,6 @@ public sealed class Coroutine
     internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
     internal double due;
     internal int frame;
-    internal Coroutine wait;
     internal bool done;
 }
 
@@ -303,7 +302,7 @@ public static class Engine
         foreach (var b in all) if (b.started && Live(b)) Call(b, "Update");
         foreach (var c in coroutines.ToArray())
             if (!c.done && !(c.owner && c.owner.gameObject.activeInHierarchy)) c.done = true;
-            else if (!c.done && c.frame < Time.frameCount && Time.t >= c.due - 1e-6 && (c.wait == null || c.wait.done)) Step(c);
+            else if (!c.done && c.frame < Time.frameCount && Time.t >= c.due - 1e-6) Step(c);
         coroutines.RemoveAll(c => c.done);
         foreach (var i in invokes.ToArray())
             if (Time.t >= i.due - 1e-6)
@@ -415,11 +414,10 @@ public static class Engine
         else o.destroyed = true;
     }
 
-    // Runs the coroutine until its next yield: null waits a frame, WaitForSeconds waits for Time.time, an IEnumerator runs nested, a Coroutine is awaited.
+    // Runs the coroutine until its next yield: null waits a frame, WaitForSeconds waits for Time.time, an IEnumerator runs nested.
     internal static void Step(Coroutine c)
     {
         c.frame = Time.frameCount;
-        c.wait = null;
         while (!c.done)
         {
             var top = c.stack.Peek();
@@ -432,7 +430,6 @@ public static class Engine
             var y = top.Current;
             if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
             c.due = y is WaitForSeconds w ? Time.t + w.seconds : 0;
-            c.wait = y as Coroutine;
             return;
         }
     }

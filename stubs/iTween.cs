@@ -82,10 +82,6 @@ public class iTween : MonoBehaviour
 
     private void Update()
     {
-        if (args == null && !done)
-        {
-            Stop(); // a copy made by Instantiate carries no tween
-        }
         if (done)
         {
             return;
@@ -189,10 +185,6 @@ public class iTween : MonoBehaviour
 
     private static T Parse<T>(object value, T fallback) where T : struct
     {
-        if (value is string name)
-        {
-            return Enum.Parse<T>(name, true);
-        }
         return value == null ? fallback : (T)value;
     }
 
