@@ -53,7 +53,15 @@ public static class Host
         {
             case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
             case "tap": Engine.Touch(); Engine.Frame(); break;
-            case "press": Engine.Press(target); Engine.Frame(); break;
+            case "press":
+                if (Reachable(target))
+                {
+                    Engine.Press(target);
+                    Engine.Frame();
+                }
+                else
+                    Engine.Output("nothing to press at " + words[1]);
+                break;
             case "hit": Engine.Hit(Find("Ball"), target); Engine.Frame(); break;
             case "scroll": Scroll(target.GetComponent<ScrollRect>(), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
             case "screen": PrintScreen(); break;
@@ -87,6 +95,27 @@ public static class Host
     }
 
     /// <summary>
+    /// What a finger reaches: nothing scaled to zero, and while popups are open only the topmost popup's own buttons.
+    /// </summary>
+    private static bool Reachable(GameObject target)
+    {
+        PopupBase top = PopupManager.Instance.GetComponentsInChildren<PopupBase>().LastOrDefault();
+        bool underTop = top == null;
+        for (Transform t = target.transform; t != null; t = t.parent)
+        {
+            if (ScaledToZero(t.gameObject))
+                return false;
+            underTop |= top != null && t == top.transform;
+        }
+        return underTop;
+    }
+
+    private static bool ScaledToZero(GameObject go)
+    {
+        return go.transform.localScale.x == 0f || go.transform.localScale.y == 0f;
+    }
+
+    /// <summary>
     /// Drags the content a few units a frame, as a finger does.
     /// </summary>
     private static void Scroll(ScrollRect scrollRect, float dy)
@@ -112,7 +141,7 @@ public static class Host
     private static void Print(GameObject go, string path)
     {
         CanvasGroup group = go.GetComponent<CanvasGroup>();
-        if (!go.activeSelf || go.transform.localScale.x == 0f || go.transform.localScale.y == 0f || (group != null && group.alpha <= 0.01f))
+        if (!go.activeSelf || ScaledToZero(go) || (group != null && group.alpha <= 0.01f))
             return;
 
         PopupBase popup = go.GetComponent<PopupBase>();

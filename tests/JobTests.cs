@@ -175,6 +175,8 @@ public class JobTests
         Assert.Contains(Top + "Gems/Amount: 100", screen);
         Assert.Contains("gems 100, best 0, road 1, games 2", screen);
         Assert.Contains(screen, l => l.EndsWith("/PlusHundred: +100")); // rising, not yet faded
+        Assert.Equal(new[] { "nothing to press at Canvas/EndGame/ExtraGems/Watch" }, Play.Run("wait 1", "press Canvas/EndGame/ExtraGems/Watch"));
+        Assert.Contains("gems 100, best 0, road 1, games 2", Play.Shown());
     }
 
     [Fact]
@@ -183,12 +185,12 @@ public class JobTests
         Play.Start(saved: () => PlayerPrefs.SetFloat("Currency", 60));
         Play.Run("wait 1", "press " + Menu + "MenuButtons/Market", "wait 0.3");
         Assert.Equal(new[] { "SELECTED", "50", "500", "WATCH 0/2", "FOLLOW", "FOLLOW" }, States("Balls/"));
-        Play.Run("press " + Market + "Balls/Content/BallItem#2");
-        Assert.Contains("ad rewarded", Play.Run("press " + Market + "Balls/Content/BallItem#4", "wait 0.1"));
-        Assert.Contains("link https://example.com/follow/belvotec", Play.Run("press " + Market + "Balls/Content/BallItem#5"));
+        Play.Run("press " + Market + "Balls/Content/BallItem#2", "wait 0.2");
+        Assert.Contains("ad rewarded", Play.Run("press " + Market + "Balls/Content/BallItem#4", "wait 0.2"));
+        Assert.Contains("link https://example.com/follow/belvotec", Play.Run("press " + Market + "Balls/Content/BallItem#5", "wait 0.2"));
         Assert.Equal(new[] { "SELECT", "SELECTED", "500", "WATCH 1/2", "SELECT", "FOLLOW" }, States("Balls/"));
         Assert.Contains(Market + "Gems: 10", Play.Shown());
-        Play.Run("press " + Market + "RoadsTab");
+        Play.Run("press " + Market + "RoadsTab", "wait 0.2");
         Assert.Equal(new[] { "SELECTED", "75", "WATCH 0/1", "FOLLOW" }, States("Roads/"));
         Assert.Contains("haptic Selection", Play.Run("scroll " + Market + "Roads 40"));
         Play.Run("press " + Market + "Close", "wait 0.3");
@@ -210,7 +212,7 @@ public class JobTests
         float glow = end.GetColor("_EmissionColor").r;
         Play.Run("wait 0.3");
         Assert.NotEqual(glow, end.GetColor("_EmissionColor").r);
-        Play.Run("wait 1", "press " + Menu + "MenuButtons/Market", "press " + Market + "RoadsTab", "press " + Market + "Roads/Content/RoadItem#2");
+        Play.Run("wait 1", "press " + Menu + "MenuButtons/Market", "wait 0.2", "press " + Market + "RoadsTab", "wait 0.2", "press " + Market + "Roads/Content/RoadItem#2");
         Assert.Same(patterns[1].RoadTexture, road.mainTexture);
         Assert.Same(patterns[1].EndRoadTexture, end.mainTexture);
     }
@@ -222,18 +224,18 @@ public class JobTests
     {
         const string P = "Canvas/Popups/PopupSettings/";
         Play.Start(gdpr ? "--gdpr" : "");
-        Play.Run("wait 1", "press " + Menu + "Settings");
+        Play.Run("wait 1", "press " + Menu + "Settings", "wait 0.2");
         var screen = Play.Shown();
         Assert.Contains("popup PopupSettings", screen);
         Assert.Equal(gdpr, screen.Contains(P + "Consent [button]"));
         Assert.True(Host.Find(P + "Sound").GetComponent<Animator>().GetBool("IsActive"));
-        Play.Run("press " + P + "Sound", "press " + P + "Haptics");
+        Play.Run("press " + P + "Sound", "wait 0.2", "press " + P + "Haptics", "wait 0.2");
         Assert.False(Host.Find(P + "Sound").GetComponent<Animator>().GetBool("IsActive"));
         Assert.False(Host.Find(P + "Haptics").GetComponent<Animator>().GetBool("IsActive"));
         Assert.True(SoundManager.Mute && RubyHapticManager.IsDisabled);
-        Assert.Contains("log No purchases to restore", Play.Run("press " + P + "Restore"));
+        Assert.Contains("log No purchases to restore", Play.Run("press " + P + "Restore", "wait 0.2"));
         if (gdpr)
-            Assert.Contains("consent", Play.Run("press " + P + "Consent"));
+            Assert.Contains("consent", Play.Run("press " + P + "Consent", "wait 0.2"));
         Play.Run("press " + P + "Close", "wait 0.1");
         Assert.DoesNotContain("popup PopupSettings", Play.Shown());
     }

@@ -184,7 +184,7 @@ public class RuleTests
         Assert.DoesNotContain(Badge, Play.Shown());
         SJUserDataManager.Instance.Currency = 75;
         Assert.Contains(Badge, Play.Run("wait 0.1", "screen"));
-        Play.Run("press " + Menu + "MenuButtons/Market", "press " + Market + "Balls/Content/BallItem#2", "press " + Market + "Close", "wait 0.3");
+        Play.Run("press " + Menu + "MenuButtons/Market", "wait 0.2", "press " + Market + "Balls/Content/BallItem#2", "wait 0.2", "press " + Market + "Close", "wait 0.3");
         var screen = Play.Shown();
         Assert.Contains("gems 25, best 0, road 1, games 0", screen);
         Assert.DoesNotContain(Badge, screen);
@@ -194,11 +194,11 @@ public class RuleTests
     public void MutedSoundAndDisabledHaptics_StayOffAndAreKept()
     {
         Play.Start();
-        Play.Run("wait 1", "press " + Menu + "Settings", "press " + Settings + "Sound", "press " + Settings + "Haptics", "press " + Settings + "Close");
+        Play.Run("wait 1", "press " + Menu + "Settings", "wait 0.2", "press " + Settings + "Sound", "wait 0.2", "press " + Settings + "Haptics", "wait 0.2", "press " + Settings + "Close");
         Play.Launch();
         var played = Play.Run("wait 1", "tap", "wait 1", "hit Pool/Ring#1/Sphere", "hit Pool/Ring#1", "hit Pool/Obstacle#1", "wait 2", "press Canvas/Continue/NoThanks", "wait 1");
         Assert.DoesNotContain(played, l => l.StartsWith("sound ") || l.StartsWith("haptic "));
-        Play.Run("tap", "wait 1", "press " + Menu + "Settings");
+        Play.Run("tap", "wait 1", "press " + Menu + "Settings", "wait 0.2");
         Assert.False(Host.Find(Settings + "Sound").GetComponent<Animator>().GetBool("IsActive"));
         Assert.False(Host.Find(Settings + "Haptics").GetComponent<Animator>().GetBool("IsActive"));
     }
