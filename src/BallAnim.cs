@@ -18,6 +18,14 @@ public class BallAnim : RGMonoBehaviour
         Bounce(isFinalRing ? 1.6f : 1.3f);
     }
 
+    /// <summary>
+    /// The chosen ball's mesh goes on the model.
+    /// </summary>
+    public void SetBallType(BallType ballType)
+    {
+        model.GetComponent<MeshFilter>().mesh = ballType.Mesh;
+    }
+
     private void Bounce(float scale)
     {
         iTween.StopByName(model.gameObject, "BallBounce");

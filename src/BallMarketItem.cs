@@ -12,7 +12,15 @@ public class BallMarketItem : MarketItem
     protected override int WatchedVideos { get { return config.WatchedVideos; } set { config.WatchedVideos = value; } }
     protected override int VideoWatchPrice { get { return config.VideoWatchPrice; } }
     protected override void Unlock() { config.UnlockBall(); }
-    protected override void Select() { SJUserDataManager.Instance.SelectedBall = config.Id; }
+
+    /// <summary>
+    /// The chosen ball's look goes on the ball at once.
+    /// </summary>
+    protected override void Select()
+    {
+        SJUserDataManager.Instance.SelectedBall = config.Id;
+        FindObjectOfType<BallAnim>().SetBallType(config);
+    }
 
     public void Initialize(BallType config)
     {

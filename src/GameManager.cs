@@ -94,6 +94,7 @@ public class GameManager : MonoSingleton<GameManager>
         topBar.UpdateRoad(CurrentLevelNumber + 1);
         topBar.SetScore(Score);
         roadTextureHandler.SetRoadPattern(MarketManager.Instance.RoadPatternMarketList.Find(r => r.State == MarketState.Selected));
+        ball.GetComponent<BallAnim>().SetBallType(MarketManager.Instance.BallTypeMarketList.Find(b => b.State == MarketState.Selected));
 
         gameOverHandler.OnContinue = OnContinue;
         gameOverHandler.OnDecline = SaveBestScore;

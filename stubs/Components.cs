@@ -62,6 +62,11 @@ public class Renderer : Component
 
 public class MeshRenderer : Renderer { }
 
+public class MeshFilter : Component
+{
+    public Mesh mesh { get; set; }
+}
+
 public class ParticleSystem : Component
 {
     Color startColor = Color.white;

@@ -185,7 +185,9 @@ public class JobTests
         Play.Start(saved: () => PlayerPrefs.SetFloat("Currency", 60));
         Play.Run("wait 1", "press " + Menu + "MenuButtons/Market", "wait 0.3");
         Assert.Equal(new[] { "SELECTED", "50", "500", "WATCH 0/2", "FOLLOW", "FOLLOW" }, States("Balls/"));
+        Assert.Same(MarketManager.Instance.BallTypeMarketList[0].Mesh, BallMesh()); // the Waffle ball until one is chosen
         Play.Run("press " + Market + "Balls/Content/BallItem#2", "wait 0.2");
+        Assert.Same(MarketManager.Instance.BallTypeMarketList[1].Mesh, BallMesh());
         Assert.Contains("ad rewarded", Play.Run("press " + Market + "Balls/Content/BallItem#4", "wait 0.2"));
         Assert.Contains("link https://example.com/follow/belvotec", Play.Run("press " + Market + "Balls/Content/BallItem#5", "wait 0.2"));
         Assert.Equal(new[] { "SELECT", "SELECTED", "500", "WATCH 1/2", "SELECT", "FOLLOW" }, States("Balls/"));
@@ -198,7 +200,11 @@ public class JobTests
         Assert.DoesNotContain("popup PopupMarket", screen);
         Assert.DoesNotContain(Menu + "MenuButtons/Market/Badge/Label: !", screen);
         Assert.Contains(Menu + "Gems/Amount: 10", screen);
+        Play.Run(Restart);
+        Assert.Same(MarketManager.Instance.BallTypeMarketList[1].Mesh, BallMesh());
     }
+
+    static Mesh BallMesh() => Host.Find("Ball/Model").GetComponent<MeshFilter>().mesh;
 
     [Fact]
     public void J10_RoadLook_SelectedRoadTexturesGoOnRoadAndEndGlowPulses()
