@@ -11,6 +11,11 @@ public class PurchaseManager : MonoSingleton<PurchaseManager>
 
     public bool HasAds { get { return !Billing.IsOwned(noAdsProductId); } }
 
+    public void BuyNoAds()
+    {
+        Debug.Log(Billing.Purchase(noAdsProductId) ? "Bought " + noAdsProductId : "Purchase of " + noAdsProductId + " refused");
+    }
+
     public void RestorePurchases()
     {
         List<string> restored = Billing.RestorePurchases();

@@ -128,6 +128,12 @@ public static class Billing
         }
     }
 
+    /// <summary>No payment can be made here: the store answers not bought.</summary>
+    public static bool Purchase(string productId)
+    {
+        return false;
+    }
+
     public static List<string> RestorePurchases()
     {
         return new List<string>(owned);
