@@ -2,7 +2,8 @@ using GarnoNo;
 using UnityEngine;
 
 /// <summary>
-/// Rewarded videos and interstitials; interstitials keep the remote-config interval apart and stop after a no-ads purchase.
+/// Starts the ad SDK and requests rewarded videos and interstitials; a loaded interstitial shows the remote-config interval
+/// after the last one, never after a no-ads purchase.
 /// </summary>
 public class AdsManager : MonoSingleton<AdsManager>
 {
@@ -14,7 +15,9 @@ public class AdsManager : MonoSingleton<AdsManager>
     private void Start()
     {
         MoPubManager.OnRewardedVideoClosedEvent += OnRewardedVideoClosed;
+        MoPub.InitializeSdk();
         MoPub.RequestRewardedVideo(rewardedAdUnitId);
+        MoPub.RequestInterstitialAd(interstitialAdUnitId);
     }
 
     private void OnDestroy()
@@ -39,10 +42,11 @@ public class AdsManager : MonoSingleton<AdsManager>
 
     public void ShowInterstitialIfDue()
     {
-        if (!PurchaseManager.Instance.HasAds || Time.time - lastInterstitialTime < FirebaseManager.Instance.GetAdsInterval())
+        if (!PurchaseManager.Instance.HasAds || !MoPub.HasInterstitialAd(interstitialAdUnitId) || Time.time - lastInterstitialTime < FirebaseManager.Instance.GetAdsInterval())
             return;
 
         lastInterstitialTime = Time.time;
         MoPub.ShowInterstitialAd(interstitialAdUnitId);
+        MoPub.RequestInterstitialAd(interstitialAdUnitId);
     }
 }

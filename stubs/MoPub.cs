@@ -1,4 +1,4 @@
-// Stand-in for the MoPub ads SDK (ads, rewarded video events, GDPR consent): no ad network, ads "play" at once and report through the host output.
+// Stand-in for the MoPub ads SDK (ads, rewarded video events, GDPR consent): no ad network; a requested ad loads on the next frame, a shown one "plays" at once and reports through the host output.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,19 +10,44 @@ public static class MoPub
     public static bool NoAds;
     public static bool GdprApplies;
 
+    internal static bool initialized;
     private static readonly HashSet<string> loaded = new HashSet<string>();
+
+    public static void InitializeSdk()
+    {
+        initialized = true;
+    }
 
     public static void RequestRewardedVideo(string adUnitId)
     {
-        if (NoAds)
+        Request(adUnitId, MoPubManager.RaiseLoaded);
+    }
+
+    public static void RequestInterstitialAd(string adUnitId)
+    {
+        Request(adUnitId, null);
+    }
+
+    /// <summary>Before the SDK is started, or when the service has no ad, nothing loads; else the ad counts as loaded from the next frame.</summary>
+    private static void Request(string adUnitId, Action<string> onLoaded)
+    {
+        if (!initialized || NoAds)
         {
             return;
         }
-        loaded.Add(adUnitId);
-        NextFrame(() => MoPubManager.RaiseLoaded(adUnitId));
+        NextFrame(() =>
+        {
+            loaded.Add(adUnitId);
+            onLoaded?.Invoke(adUnitId);
+        });
     }
 
     public static bool HasRewardedVideo(string adUnitId)
+    {
+        return loaded.Contains(adUnitId);
+    }
+
+    public static bool HasInterstitialAd(string adUnitId)
     {
         return loaded.Contains(adUnitId);
     }
@@ -45,7 +70,7 @@ public static class MoPub
 
     public static void ShowInterstitialAd(string adUnitId)
     {
-        if (!NoAds)
+        if (loaded.Remove(adUnitId))
         {
             Engine.Output("ad interstitial");
         }
@@ -78,7 +103,7 @@ public static class MoPubManager
 
 public static class MoPubAndroid
 {
-    public static bool IsSdkInitialized => true;
+    public static bool IsSdkInitialized => MoPub.initialized;
     public static bool? IsGdprApplicable => MoPub.GdprApplies;
 }
 
