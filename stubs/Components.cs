@@ -110,10 +110,7 @@ public class CanvasGroup : Component
     public float alpha { get; set; } = 1f;
 }
 
-public class AudioClip : Object
-{
-    public AudioClip(string name = "") { this.name = name; }
-}
+public class AudioClip : Object { }
 
 public class AudioSource : Behaviour
 {

@@ -65,7 +65,6 @@ public class GameObject : Object
     public string tag { get; set; } = "Untagged";
     public GameObject gameObject => this;
 
-    public GameObject() : this("New Game Object") { }
     public GameObject(string name, params Type[] components)
     {
         this.name = name;
@@ -105,7 +104,6 @@ public class GameObject : Object
     public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
         Engine.Tree(this, includeInactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
-    public bool CompareTag(string t) => tag == t;
 
     public void SendMessage(string methodName, object value = null)
     {
@@ -120,12 +118,10 @@ public class Component : Object
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public override string name { get => gameObject.name; set => gameObject.name = value; }
-    public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+    public string tag => gameObject.tag;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    public Component GetComponent(Type type) => gameObject.GetComponent(type);
     public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-    public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     public bool CompareTag(string t) => gameObject.tag == t;
 }
 
@@ -167,7 +163,7 @@ public class MonoBehaviour : Behaviour
     {
         if (!gameObject.activeInHierarchy)
         {
-            Debug.LogError($"Coroutine couldn't be started because the the game object '{name}' is inactive!");
+            Debug.LogError($"No coroutine can start on {name}: it is inactive");
             return null;
         }
         var c = new Coroutine { owner = this };
@@ -198,7 +194,7 @@ public class Transform : Component
     public Vector3 localPosition, localScale = Vector3.one;
     public Quaternion localRotation = Quaternion.identity;
 
-    public Transform parent { get => _parent; set => SetParent(value); }
+    public Transform parent => _parent;
     public int childCount => children.Count;
     public Transform GetChild(int index) => children[index];
 
@@ -239,7 +235,6 @@ public class Transform : Component
         set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
     }
     public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
-    public Vector3 forward => rotation * Vector3.forward;
 
     Vector3 TransformPoint(Vector3 p)
     {

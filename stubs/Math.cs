@@ -12,13 +12,6 @@ public struct Vector2
     public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-    public static bool operator ==(Vector2 a, Vector2 b) { var d = a - b; return d.x * d.x + d.y * d.y < 9.99999944E-11f; }
-    public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
-    public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-    public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
-    public override bool Equals(object o) => o is Vector2 v && x == v.x && y == v.y;
-    public override int GetHashCode() => HashCode.Combine(x, y);
 }
 
 public struct Vector3
@@ -40,14 +33,7 @@ public struct Vector3
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
-    public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-    public static bool operator ==(Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 9.99999944E-11f;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-    public override bool Equals(object o) => o is Vector3 v && x == v.x && y == v.y && z == v.z;
-    public override int GetHashCode() => HashCode.Combine(x, y, z);
 }
 
 public struct Vector4
@@ -136,9 +122,7 @@ public static class Mathf
 {
     public const float PI = (float)Math.PI;
     public static float Abs(float f) => Math.Abs(f);
-    public static float Min(float a, float b) => a < b ? a : b;
     public static int Min(int a, int b) => a < b ? a : b;
-    public static float Max(float a, float b) => a > b ? a : b;
     public static int Max(int a, int b) => a > b ? a : b;
     public static float Cos(float f) => (float)Math.Cos(f);
     public static float Pow(float f, float p) => (float)Math.Pow(f, p);
@@ -202,9 +186,8 @@ public static class Random
 
 public struct Keyframe
 {
-    public float time, value, inTangent, outTangent;
-    public Keyframe(float time, float value) : this(time, value, 0, 0) { }
-    public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+    public float time, value;
+    public Keyframe(float time, float value) { this.time = time; this.value = value; }
 }
 
 [Serializable]
@@ -213,7 +196,7 @@ public class AnimationCurve
     public Keyframe[] keys;
     public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 
-    // Cubic Hermite between the two keys around t, with the out tangent of the left key and the in tangent of the right one.
+    // Eases from the value of the key before t to the value of the key after it, flat at both keys.
     public float Evaluate(float t)
     {
         if (keys.Length == 0) return 0;
@@ -223,9 +206,7 @@ public class AnimationCurve
         int i = 0;
         while (t > keys[i + 1].time) i++;
         Keyframe k0 = keys[i], k1 = keys[i + 1];
-        float dt = k1.time - k0.time;
-        if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent)) return k0.value;
-        float s = (t - k0.time) / dt, s2 = s * s, s3 = s2 * s;
-        return (2 * s3 - 3 * s2 + 1) * k0.value + (s3 - 2 * s2 + s) * dt * k0.outTangent + (-2 * s3 + 3 * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
+        float s = (t - k0.time) / (k1.time - k0.time);
+        return k0.value + (k1.value - k0.value) * s * s * (3 - 2 * s);
     }
 }

@@ -37,9 +37,7 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        // The alpha a cross-fade heads for (the canvas renderer's, kept apart from color), set at once.
-        public float canvasRendererAlpha { get; private set; } = 1f;
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => canvasRendererAlpha = alpha;
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
     }
 
     public class Image : Graphic
@@ -57,14 +55,14 @@ namespace UnityEngine.UI
     public class Button : Selectable
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class ScrollRect : MonoBehaviour
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content { get; set; }
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        public ScrollRectEvent onValueChanged { get; } = new ScrollRectEvent();
     }
 }
 
@@ -82,6 +80,5 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) => Engine.reload = true;
-        public static void LoadScene(string sceneName) => Engine.reload = true;
     }
 }

@@ -194,7 +194,7 @@ public class iTween : MonoBehaviour
         return c <= 1f ? c : 2f - c;
     }
 
-    /// <summary>Robert Penner's easing equations, as iTween has them, mapping 0..1 to 0..1.</summary>
+    /// <summary>The standard public easing equations, mapping 0..1 to 0..1.</summary>
     private static float Ease(EaseType type, float v)
     {
         const float s = 1.70158f;
