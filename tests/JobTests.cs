@@ -1,12 +1,15 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using GarnoNo;
 using GarnoNo.Haptic;
 using GarnoNo.Upgrade;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job of JOBS.md: J1-J13 played through the example host, J14-J16 by their public calls.</summary>
+/// <summary>One test a job: J1-J13 played through the example host, J14-J16 by their public calls.</summary>
 public class JobTests
 {
     const string Menu = "Canvas/SafeArea/StartMenu/", Top = "Canvas/SafeArea/TopBar/", Market = "Canvas/Popups/PopupMarket/";
@@ -34,7 +37,6 @@ public class JobTests
         Assert.Contains(Menu + "TapToStart: TAP TO START", screen);
         Assert.Equal(0.25f, Host.Find("Main Camera").GetComponent<Camera>().backgroundColor.r, 3); // the third level's colours
         Assert.Equal(-83f, ((RectTransform)Host.Find("Canvas/SafeArea").transform).offsetMax.y);
-        Assert.Equal(25f, FirebaseManager.Instance.GetAdsInterval());
     }
 
     [Fact]
@@ -92,6 +94,11 @@ public class JobTests
         Assert.Contains("haptic LightImpact", took);
         Assert.Contains("haptic MediumImpact", took);
         Assert.Contains("Canvas/Bullseye/BULLSEYE/Title: BULLSEYE!", Play.Shown());
+        Play.Run("wait 7");
+        Assert.Equal("+30", Host.Find("Canvas/Bullseye/BULLSEYE/Points").GetComponent<TextMeshProUGUI>().text); // x3
+        var screen = Play.Shown();
+        Assert.Contains("Canvas/LevelFinish/ScorePanel/Score: 39", screen);
+        Assert.Contains("Canvas/LevelFinish/Gems: +50", screen);
     }
 
     [Fact]
@@ -121,7 +128,9 @@ public class JobTests
         Assert.Contains("sound ClockTick 2", Play.Run("hit Pool/Obstacle#2", "wait 1.5"));
         Assert.Contains("Canvas/Continue/Percent: %33 Completed", Play.Shown());
         Assert.True(Host.Find("Canvas/Continue/Countdown").GetComponent<Image>().fillAmount < 1f);
-        Assert.Equal(1f, Host.Find("Canvas/GameOver/Splash/Drop").transform.localScale.x, 2);
+        Image drop = Host.Find("Canvas/GameOver/Splash/Drop").GetComponent<Image>();
+        Assert.NotNull(drop.sprite);
+        Assert.True(drop.color.a < 0.5f); // fading out
         Play.Run("press Canvas/Continue/NoThanks", "wait 1");
         var screen = Play.Shown();
         Assert.DoesNotContain("Canvas/Continue/Percent: %33 Completed", screen);
@@ -185,12 +194,19 @@ public class JobTests
         Play.Start(saved: () => PlayerPrefs.SetFloat("Currency", 60));
         Play.Run("wait 1", "press " + Menu + "MenuButtons/Market", "wait 0.3");
         Assert.Equal(new[] { "SELECTED", "50", "500", "WATCH 0/2", "FOLLOW", "FOLLOW" }, States("Balls/"));
+        Assert.Empty(States("Roads/")); // it opens on the balls
         Assert.Same(MarketManager.Instance.BallTypeMarketList[0].Mesh, BallMesh()); // the Waffle ball until one is chosen
-        Play.Run("press " + Market + "Balls/Content/BallItem#2", "wait 0.2");
+        PressBall(3); // 500 gems: too dear, nothing happens
+        PressBall(2);
         Assert.Same(MarketManager.Instance.BallTypeMarketList[1].Mesh, BallMesh());
-        Assert.Contains("ad rewarded", Play.Run("press " + Market + "Balls/Content/BallItem#4", "wait 0.2"));
-        Assert.Contains("link https://example.com/follow/belvotec", Play.Run("press " + Market + "Balls/Content/BallItem#5", "wait 0.2"));
-        Assert.Equal(new[] { "SELECT", "SELECTED", "500", "WATCH 1/2", "SELECT", "FOLLOW" }, States("Balls/"));
+        Assert.Contains("ad rewarded", PressBall(4));
+        Assert.Equal("WATCH 1/2", States("Balls/")[3]);
+        Assert.Contains("ad rewarded", PressBall(4));
+        Assert.Contains("link https://example.com/follow/belvotec", PressBall(5));
+        Assert.Equal(new[] { "SELECT", "SELECTED", "500", "SELECT", "SELECT", "FOLLOW" }, States("Balls/"));
+        PressBall(5);
+        Assert.Same(MarketManager.Instance.BallTypeMarketList[4].Mesh, BallMesh());
+        Assert.Equal(new[] { "SELECT", "SELECT", "500", "SELECT", "SELECTED", "FOLLOW" }, States("Balls/"));
         Assert.Contains(Market + "Gems: 10", Play.Shown());
         Play.Run("press " + Market + "RoadsTab", "wait 0.2");
         Assert.Equal(new[] { "SELECTED", "75", "WATCH 0/1", "FOLLOW" }, States("Roads/"));
@@ -201,8 +217,10 @@ public class JobTests
         Assert.DoesNotContain(Menu + "MenuButtons/Market/Badge/Label: !", screen);
         Assert.Contains(Menu + "Gems/Amount: 10", screen);
         Play.Run(Restart);
-        Assert.Same(MarketManager.Instance.BallTypeMarketList[1].Mesh, BallMesh());
+        Assert.Same(MarketManager.Instance.BallTypeMarketList[4].Mesh, BallMesh());
     }
+
+    static List<string> PressBall(int n) => Play.Run("press " + Market + "Balls/Content/BallItem#" + n, "wait 0.2");
 
     static Mesh BallMesh() => Host.Find("Ball/Model").GetComponent<MeshFilter>().mesh;
 
@@ -223,25 +241,22 @@ public class JobTests
         Assert.Same(patterns[1].EndRoadTexture, end.mainTexture);
     }
 
-    [Theory]
-    [InlineData(false)]
-    [InlineData(true)]
-    public void J11_Settings_TogglesRestoreAndConsentOnlyUnderGdpr(bool gdpr)
+    [Fact]
+    public void J11_Settings_TogglesRestoreAndConsentUnderGdpr()
     {
         const string P = "Canvas/Popups/PopupSettings/";
-        Play.Start(gdpr ? "--gdpr" : "");
+        Play.Start("--gdpr");
         Play.Run("wait 1", "press " + Menu + "Settings", "wait 0.2");
         var screen = Play.Shown();
         Assert.Contains("popup PopupSettings", screen);
-        Assert.Equal(gdpr, screen.Contains(P + "Consent [button]"));
+        Assert.Contains(P + "Consent [button]", screen);
         Assert.True(Host.Find(P + "Sound").GetComponent<Animator>().GetBool("IsActive"));
         Play.Run("press " + P + "Sound", "wait 0.2", "press " + P + "Haptics", "wait 0.2");
         Assert.False(Host.Find(P + "Sound").GetComponent<Animator>().GetBool("IsActive"));
         Assert.False(Host.Find(P + "Haptics").GetComponent<Animator>().GetBool("IsActive"));
         Assert.True(SoundManager.Mute && RubyHapticManager.IsDisabled);
         Assert.Contains("log No purchases to restore", Play.Run("press " + P + "Restore", "wait 0.2"));
-        if (gdpr)
-            Assert.Contains("consent", Play.Run("press " + P + "Consent", "wait 0.2"));
+        Assert.Contains("consent", Play.Run("press " + P + "Consent", "wait 0.2"));
         Play.Run("press " + P + "Close", "wait 0.1");
         Assert.DoesNotContain("popup PopupSettings", Play.Shown());
     }
@@ -254,32 +269,41 @@ public class JobTests
         var pressed = Play.Run("press " + Menu + "MenuButtons/NoAds", "tap");
         Assert.Equal(new[] { "haptic LightImpact", "sound ButtonClick 2" }, pressed.Take(2));
         Assert.False(GameManager.Instance.IsGameStarted);
+        Assert.Equal(new[] { "nothing to press at " + Menu + "Settings" }, Play.Run("press " + Menu + "Settings")); // the input disabler lies over it
         Play.Run("wait 0.3", "tap");
         Assert.True(GameManager.Instance.IsGameStarted);
     }
 
     static readonly string[] Restart = { "tap", "wait 1", "hit Pool/Obstacle#1", "wait 1", "press Canvas/Continue/NoThanks", "wait 0.5", "tap", "wait 0.1" };
 
+    /// <summary>
+    /// Dies, declines and waits on the scores, so that the tap that restarts comes at <paramref name="time"/>.
+    /// </summary>
+    static List<string> RestartAt(float time)
+    {
+        Play.Run(Restart.Take(6).ToArray());
+        Play.Run("wait " + (time - Time.time - 1 / 60f).ToString(CultureInfo.InvariantCulture));
+        return Play.Run(Restart.Skip(6).ToArray());
+    }
+
     [Fact]
     public void J13_AdPacing_InterstitialOnRestartOnlyAfterIntervalAndNeverAfterNoAds()
     {
         Play.Start();
-        Play.SetStatic(typeof(AdsManager), "lastInterstitialTime", Time.time);
-        Assert.DoesNotContain("ad interstitial", Play.Run(Restart));
-        Play.Run("wait 22");
-        Assert.Contains("ad interstitial", Play.Run(Restart));
-        Assert.DoesNotContain("ad interstitial", Play.Run(Restart));
-        try
-        {
-            Billing.SetOwned("no_ads");
-            Play.Run("wait 26");
-            Assert.DoesNotContain("ad interstitial", Play.Run(Restart));
-            Assert.Contains(Menu + "MenuButtons/NoAds [button, off]", Play.Run("wait 1", "screen"));
-        }
-        finally
-        {
-            Play.ClearPurchases();
-        }
+        Assert.DoesNotContain("ad interstitial", RestartAt(24.5f)); // the interval counts from the launch
+        Assert.Contains("ad interstitial", RestartAt(27.5f));
+        Play.Run("wait 1");
+        Assert.Contains("log Purchase of no_ads refused", Play.Run("press " + Menu + "MenuButtons/NoAds", "wait 0.2"));
+        Assert.Contains("ad interstitial", RestartAt(27.5f + 25.5f));
+        Assert.Contains(Menu + "MenuButtons/NoAds [button]", Play.Run("wait 1", "screen"));
+        Billing.SetOwned("no_ads");
+        Assert.DoesNotContain("ad interstitial", RestartAt(90f));
+        Assert.Contains(Menu + "MenuButtons/NoAds [button, off]", Play.Run("wait 1", "screen"));
+        Play.Start("--no-ads");
+        Assert.DoesNotContain("ad interstitial", RestartAt(30f)); // none was loaded
+        MoPub.NoAds = false; // the ad service fills from the next request on
+        Assert.DoesNotContain("ad interstitial", RestartAt(33f));
+        Assert.Contains("ad interstitial", RestartAt(36f)); // the ads that were not shown do not count for the interval
     }
 
     [Fact]

@@ -7,16 +7,28 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts the example scene with fresh saved data and collects what it prints.</summary>
+/// <summary>Starts the example scene as a new process would and collects what it prints.</summary>
 static class Play
 {
     public static readonly List<string> Out = new List<string>();
     public static readonly string[] AllRings = Enumerable.Range(1, 6).Select(i => "hit Pool/Ring#" + i).ToArray();
 
-    /// <summary>Clears the saved data, lets <paramref name="saved"/> write some, and launches.</summary>
+    /// <summary>The static fields of the stand-ins and the game, with the values a new process gives them.</summary>
+    static readonly (FieldInfo Field, object Value)[] NewProcess = new[] { typeof(Engine).Assembly, typeof(GameManager).Assembly }
+        .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToArray();
+
+    /// <summary>Ends the last scene, starts over as a new process with no saved data, lets <paramref name="saved"/> write some, and launches.</summary>
     public static void Start(string flags = "", Action saved = null)
     {
-        PlayerPrefs.DeleteAll();
+        Engine.BuildScene = null;
+        Engine.LoadScene();
+        foreach (var (field, value) in NewProcess)
+            if (field.IsInitOnly)
+                value?.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(value, null); // its collections start empty
+            else
+                field.SetValue(null, value);
         saved?.Invoke();
         Launch(flags);
     }
@@ -26,8 +38,6 @@ static class Play
     {
         Out.Clear();
         Engine.Output = Out.Add;
-        // The ad stand-in keeps its loaded videos in a static set that outlives a scene: empty it as a new process would.
-        ((HashSet<string>)typeof(MoPub).GetField("loaded", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
         Host.Start(flags.Split(' ', StringSplitOptions.RemoveEmptyEntries));
     }
 
@@ -44,13 +54,6 @@ static class Play
 
     public static T Field<T>(object target, string name) =>
         (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
-    public static void SetStatic(Type type, string name, object value) =>
-        type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
-
-    /// <summary>Undoes Billing.SetOwned, which has no undo of its own.</summary>
-    public static void ClearPurchases() =>
-        ((List<string>)typeof(Billing).GetField("owned", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 
     /// <summary>Delivers a rewarded-video event as the ad SDK would: RaiseClosed or RaiseReceivedReward.</summary>
     public static void Raise(string ev, params object[] args) =>

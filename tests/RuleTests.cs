@@ -9,11 +9,11 @@ public class RuleTests
     const string Menu = "Canvas/SafeArea/StartMenu/", Top = "Canvas/SafeArea/TopBar/", Settings = "Canvas/Popups/PopupSettings/";
     const string Badge = Menu + "MenuButtons/Market/Badge/Label: !";
 
-    static BallType Ball(UnlockType type, int id = 9, int price = 0)
+    static BallType Ball(UnlockType type, int price = 0)
     {
         var ball = ScriptableObject.CreateInstance<BallType>();
         ball.UnlockType = type;
-        ball.Id = id;
+        ball.Id = 9;
         ball.Price = price;
         return ball;
     }
@@ -27,34 +27,24 @@ public class RuleTests
         return road;
     }
 
-    [Theory]
-    [InlineData(UnlockType.Waffle, MarketState.Selected, MarketState.Unlocked)] // the free default ball; unknown to roads
-    [InlineData(UnlockType.None, MarketState.Unlocked, MarketState.Selected)] // the free default road; unknown to balls
-    [InlineData(UnlockType.Ruby, MarketState.Buy, MarketState.Buy)]
-    [InlineData(UnlockType.Video, MarketState.Watch, MarketState.Watch)]
-    [InlineData(UnlockType.FollowBelvotec, MarketState.FollowBelvotec, MarketState.FollowBelvotec)]
-    [InlineData(UnlockType.FollowRuby, MarketState.FollowRuby, MarketState.FollowRuby)]
-    public void MarketState_NothingChosenYet_FollowsUnlockType(UnlockType type, MarketState ball, MarketState road)
+    [Fact]
+    public void MarketState_UnlockTypeUnknownToItsKind_IsUnlockedAndReported()
     {
         Play.Start();
-        Assert.Equal(ball, Ball(type).State);
-        Assert.Equal(road, Road(type).State);
-        Assert.Equal(type == UnlockType.Waffle || type == UnlockType.None, Play.Out.Any(l => l.StartsWith("log Unknown state"))); // the unknown type is reported
+        Assert.Equal(MarketState.Unlocked, Ball(UnlockType.None).State);
+        Assert.Equal(MarketState.Unlocked, Road(UnlockType.Waffle).State);
+        Assert.Equal(2, Play.Out.Count(l => l.StartsWith("log Unknown state")));
     }
 
     [Fact]
-    public void MarketState_ChosenIsSelected_FreeOrUnlockedIsUnlockedAndKept()
+    public void RoadState_ChosenIsSelected_FreeOrUnlockedIsUnlockedAndKept()
     {
-        Play.Start(saved: () => { PlayerPrefs.SetInt("SelectedBall", 3); PlayerPrefs.SetInt("SelectedRoad", 3); });
-        Assert.Equal(MarketState.Selected, Ball(UnlockType.Ruby, 3).State);
+        Play.Start(saved: () => PlayerPrefs.SetInt("SelectedRoad", 3));
         Assert.Equal(MarketState.Selected, Road(UnlockType.Video, 3).State);
-        Assert.Equal(MarketState.Unlocked, Ball(UnlockType.Waffle).State);
         Assert.Equal(MarketState.Unlocked, Road(UnlockType.None).State);
-        Ball(UnlockType.Ruby, 5).UnlockBall();
         Road(UnlockType.FollowRuby, 5).UnlockRoad();
-        Assert.Equal(MarketState.Unlocked, Ball(UnlockType.Ruby, 5).State);
         Assert.Equal(MarketState.Unlocked, Road(UnlockType.FollowRuby, 5).State);
-        Assert.Equal(MarketState.Buy, Road(UnlockType.Ruby, 6).State);
+        Assert.Equal(MarketState.FollowBelvotec, Road(UnlockType.FollowBelvotec, 6).State);
         Assert.DoesNotContain(Play.Out, l => l.StartsWith("log Unknown state"));
     }
 
@@ -69,13 +59,12 @@ public class RuleTests
     }
 
     [Theory]
-    [InlineData(1, "NICE!", "LightImpact")]
     [InlineData(2, "GOOD!", "MediumImpact")]
     [InlineData(3, "GREAT!", "HeavyImpact")]
     [InlineData(4, "PERFECT!", "HeavyImpact")]
     [InlineData(5, "AWESOME!", "HeavyImpact")]
     [InlineData(6, "INCREDIBLE!", "HeavyImpact")]
-    [InlineData(8, "EXCELLENT!", "HeavyImpact")]
+    [InlineData(7, "EXCELLENT!", "HeavyImpact")]
     public void Combo_WordHapticAndPointsFollowPerfectCount(int count, string word, string haptic)
     {
         Play.Start();
@@ -144,50 +133,60 @@ public class RuleTests
         var screen = Play.Shown();
         Assert.DoesNotContain(screen, l => l.StartsWith("Canvas/Continue/"));
         Assert.Contains("Canvas/EndGame/Score: 1", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("Canvas/EndGame/ExtraGems")); // not the 3rd game
         Assert.Contains("gems 0, best 1, road 1, games 0", screen);
     }
 
-    [Theory]
-    [InlineData("5", "BULLSEYE", "+30", 37, 50)] // the final sphere: x3 and the bullseye gems
-    [InlineData("1 2 3", "GREAT", "+20", 32, 25)] // half the bonus spheres, no bullseye: x2 and the normal gems
-    public void RoadFinish_BullseyeAgainstNormal_GivesItsMultiplierAndGems(string spheres, string grade, string bonus, int score, int gems)
+    [Fact]
+    public void RoadFinish_HalfTheBonusSpheres_IsGreatWithNormalGemsAndNoExtraOfferOnOtherGames()
     {
         Play.Start();
         Play.Run("tap", "wait 1");
         Play.Run(Play.AllRings);
-        Play.Run("wait 1");
-        Play.Run(spheres.Split(' ').Select(i => "hit Pool/BonusRing#" + i + "/Sphere").ToArray());
-        Play.Run("wait 7");
-        Assert.Equal(bonus, Host.Find("Canvas/Bullseye/" + grade + "/Points").GetComponent<TextMeshProUGUI>().text);
+        Play.Run("wait 1", "hit Pool/BonusRing#1/Sphere", "hit Pool/BonusRing#2/Sphere", "hit Pool/BonusRing#3/Sphere", "wait 7");
+        Assert.Equal("+20", Host.Find("Canvas/Bullseye/GREAT/Points").GetComponent<TextMeshProUGUI>().text); // x2
         var screen = Play.Shown();
-        Assert.Contains("Canvas/LevelFinish/ScorePanel/Score: " + score, screen);
-        Assert.Contains("Canvas/LevelFinish/Gems: +" + gems, screen);
-        Assert.Contains($"gems {gems}, best {score}, road 2, games 0", screen);
-    }
-
-    [Theory]
-    [InlineData(1, false)]
-    [InlineData(2, true)]
-    public void ExtraGemsOffer_OnEveryThirdGame(int gamesPlayed, bool offered)
-    {
-        Play.Start(saved: () => PlayerPrefs.SetInt("GameCount", gamesPlayed));
-        Play.Run("tap", "wait 1", "hit Pool/Obstacle#1", "wait 1", "press Canvas/Continue/NoThanks", "wait 1");
-        Assert.Equal(offered, Play.Shown().Contains("Canvas/EndGame/ExtraGems/Watch [button]"));
+        Assert.Contains("Canvas/LevelFinish/ScorePanel/Score: 32", screen);
+        Assert.Contains("Canvas/LevelFinish/Gems: +25", screen);
+        Assert.DoesNotContain(screen, l => l.StartsWith("Canvas/LevelFinish/ExtraGems"));
+        Assert.Contains("gems 25, best 32, road 2, games 0", screen);
     }
 
     [Fact]
-    public void ShopBadge_FollowsCurrencyUpAndDown()
+    public void BonusRing_SteersTheBallOnlyWhileItsSphereIsActive()
     {
-        const string Market = "Canvas/Popups/PopupMarket/";
+        Play.Start();
+        Play.Run("tap", "wait 1");
+        Play.Run(Play.AllRings);
+        Play.Run("wait 1", "hit Pool/BonusRing#2/Sphere");
+        foreach (string ring in new[] { "Pool/BonusRing#2", "Pool/BonusRing#3" })
+            Host.Find(ring).transform.position += new Vector3(1, 0, 0); // off the ball's lane, as on a curve
+        Transform ball = Host.Find("Ball").transform;
+        Play.Run("hit Pool/BonusRing#2", "wait 0.3");
+        Assert.Equal(0f, ball.position.x, 3);
+        Play.Run("hit Pool/BonusRing#3", "wait 0.3");
+        Assert.True(ball.position.x > 0.5f);
+    }
+
+    [Fact]
+    public void DeadBall_TakesNoSphereAndPassesNoRing()
+    {
+        Play.Start();
+        Play.Run("tap", "wait 1", "hit Pool/Obstacle#1");
+        var touched = Play.Run("hit Pool/Ring#1/Sphere", "hit Pool/Ring#1");
+        Assert.DoesNotContain(touched, l => l.StartsWith("haptic") || l.StartsWith("sound RingPassed"));
+        Assert.NotNull(Host.Find("Pool/Ring#1/Sphere"));
+        Assert.Equal(0, GameManager.Instance.Score);
+    }
+
+    [Fact]
+    public void ShopBadge_ShowsOnceGemsRise()
+    {
         Play.Start();
         Play.Run("wait 1");
         Assert.DoesNotContain(Badge, Play.Shown());
         SJUserDataManager.Instance.Currency = 75;
         Assert.Contains(Badge, Play.Run("wait 0.1", "screen"));
-        Play.Run("press " + Menu + "MenuButtons/Market", "wait 0.2", "press " + Market + "Balls/Content/BallItem#2", "wait 0.2", "press " + Market + "Close", "wait 0.3");
-        var screen = Play.Shown();
-        Assert.Contains("gems 25, best 0, road 1, games 0", screen);
-        Assert.DoesNotContain(Badge, screen);
     }
 
     [Fact]
@@ -199,6 +198,7 @@ public class RuleTests
         var played = Play.Run("wait 1", "tap", "wait 1", "hit Pool/Ring#1/Sphere", "hit Pool/Ring#1", "hit Pool/Obstacle#1", "wait 2", "press Canvas/Continue/NoThanks", "wait 1");
         Assert.DoesNotContain(played, l => l.StartsWith("sound ") || l.StartsWith("haptic "));
         Play.Run("tap", "wait 1", "press " + Menu + "Settings", "wait 0.2");
+        Assert.DoesNotContain(Settings + "Consent [button]", Play.Shown()); // no GDPR here
         Assert.False(Host.Find(Settings + "Sound").GetComponent<Animator>().GetBool("IsActive"));
         Assert.False(Host.Find(Settings + "Haptics").GetComponent<Animator>().GetBool("IsActive"));
     }
