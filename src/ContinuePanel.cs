@@ -52,6 +52,9 @@ public class ContinuePanel : MonoBehaviour {
 
     public void Show(int percentage) {
         gameObject.SetActive(true);
+        willContinue = false;
+        didShowAd = false;
+        isCountdownEnded = false;
         // The percent sign is written before the number, so 80 shows as "%80 Completed".
         percentageText.text = string.Format("%{0} Completed", percentage);
         canvasGroup.alpha = 1f;
@@ -175,6 +178,7 @@ public class ContinuePanel : MonoBehaviour {
 
         if (!didShowAd) {
             MoPubManager.OnRewardedVideoLoadedEvent -= OnRewardedLoaded;
+            isAdInProgress = false;
             NoThanksButtonPressed();
         }
     }

@@ -60,6 +60,7 @@ public class ExtraGemsHandler : RGMonoBehaviour {
             yield return null;
         }
         HideLoadingPopup();
+        RemoveEvents();
         if (watched) {
             GiveReward();
         }
@@ -82,9 +83,10 @@ public class ExtraGemsHandler : RGMonoBehaviour {
     }
 
     public void GiveReward() {
-        // Removes the listeners before crediting gems, so later ad events cannot grant the reward
-        // again.
+        // Removes the listeners and clears the flag before crediting gems, so later ad events
+        // cannot grant the reward again.
         RemoveEvents();
+        watched = false;
         SJUserDataManager.Instance.Currency += 100;
         StartCoroutine(PlayCollectGemsAnimation());
     }

@@ -89,8 +89,9 @@ public class MarketBallItemImageController : RGMonoBehaviour
 
     public void StopAnimation()
     {
-        // Both tween names are stopped and the transform reset, so a new run always starts from
-        // rest.
+        // Both tween names and the swing are stopped and the transform reset, so a new run always
+        // starts from rest.
+        hasRotateAnimStarted = false;
         iTween.StopByName(gameObject, "GiftRotationTween");
         iTween.StopByName(gameObject, "ScaleAnimation");
         this.gameObject.transform.rotation = Quaternion.identity;

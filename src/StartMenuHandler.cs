@@ -276,11 +276,11 @@ public class StartMenuHandler : RGMonoBehaviour
         iTween.StopByName(Logo.gameObject,"ScaleToLogo");
         iTween.StopByName(menuButtons,"ScaleToStartMenuButtons");
         iTween.StopByName(roadIcon,"ScaleTohighLevelObject");
-        iTween.StopByName(highScore.gameObject,"ScaleToBestScoreIcon");
+        iTween.StopByName(bestScoreIcon,"ScaleToBestScoreIcon");
         iTween.StopByName(tapToStart.gameObject,"ScaleToTapToStart");
         iTween.StopByName(tutorial,"ScaleToTutorial");
-        iTween.StopByName(tapToStart.gameObject,"TapToStartMovement");
-        iTween.StopByName(Logo.gameObject,"LogoMovement");
+        iTween.StopByName(tapToStart.gameObject,"TaptoStartIncrease");
+        iTween.StopByName(Logo.gameObject,"LogoUpdate");
         iTween.StopByName(image.gameObject, "BackgroundTween");
         
         // CrossFadeAlpha fades the CanvasRenderer alpha, and the ValueTo below fades the colour's

@@ -314,6 +314,7 @@ public class TopBarHandler : RGMonoBehaviour
         iTween.StopByName(rubyText.gameObject,"RubyAddingTween");
         
         rubyText.text = ((int)SJUserDataManager.Instance.Currency).ToString();
+        rubyText.transform.localScale = Vector3.one;
         iTween.ScaleFrom(rubyText.gameObject, iTween.Hash(
             "name", "RubyAddingTween",
             "scale",Vector3.one * 1.2f,

@@ -196,8 +196,12 @@ public class JobTests
         Assert.Equal(new[] { "SELECTED", "50", "500", "WATCH 0/2", "FOLLOW", "FOLLOW" }, States("Balls/"));
         Assert.Empty(States("Roads/")); // it opens on the balls
         Assert.Same(MarketManager.Instance.BallTypeMarketList[0].Mesh, BallMesh()); // the Waffle ball until one is chosen
+        Transform icon = Host.Find(Market + "Balls/Content/BallItem#2/Icon").transform;
+        Play.Run("wait 1.3");
+        Assert.NotEqual(0f, icon.localRotation.z); // it can be bought: its icon swings
         PressBall(3); // 500 gems: too dear, nothing happens
         PressBall(2);
+        Assert.Equal(0f, icon.localRotation.z); // bought: the swing stops
         Assert.Same(MarketManager.Instance.BallTypeMarketList[1].Mesh, BallMesh());
         Assert.Contains("ad rewarded", PressBall(4));
         Assert.Equal("WATCH 1/2", States("Balls/")[3]);
