@@ -93,27 +93,14 @@ public class StartMenuHandler : RGMonoBehaviour
         noAdsButton.interactable = PurchaseManager.Instance.HasAds;
         // Every animated element starts at zero scale so CanvasOpening can grow it to one. An
         // element not zeroed here would show at full size before its turn.
-        Transform tapToStartTransform = tapToStart.transform;
-        Vector3 Zero = Vector3.zero;
-        tutorial.transform.localScale = Zero;
-        
-        Zero = Zero;
-        rubyGroup.transform.localScale = Zero;
-        
-        Zero = Zero;
-        bestScoreIcon.transform.localScale = Zero;
-        
-        Zero = Zero;
-        roadIcon.transform.localScale = Zero;
-                
-        Zero = Zero;
-        menuButtons.transform.localScale = Zero;
-
-        Zero = Zero;
-        settingsButton.transform.localScale = Zero;
-        Zero = Zero;
-        Logo.transform.localScale = Zero;
-        tapToStartTransform.localScale = Zero;
+        tutorial.transform.localScale = Vector3.zero;
+        rubyGroup.transform.localScale = Vector3.zero;
+        bestScoreIcon.transform.localScale = Vector3.zero;
+        roadIcon.transform.localScale = Vector3.zero;
+        menuButtons.transform.localScale = Vector3.zero;
+        settingsButton.transform.localScale = Vector3.zero;
+        Logo.transform.localScale = Vector3.zero;
+        tapToStart.transform.localScale = Vector3.zero;
         
         CanvasOpening();
     }
