@@ -159,7 +159,6 @@ public class TopBarHandler : RGMonoBehaviour
 
         if (isContinue)
         {
-            float str = 0f;
             float t = 0.3f;
                   
             PopElementIn(taptoStart.gameObject, t, 0f);
