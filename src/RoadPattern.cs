@@ -85,7 +85,7 @@ public class RoadPattern : ScriptableObject
         {
             // Currency is rounded to the nearest whole unit before comparing, so a price equal to
             // the rounded balance is affordable.
-            return Price <= Mathf.RoundToInt((float)SJUserDataManager.Instance.Currency);
+            return Price <= Mathf.RoundToInt(SJUserDataManager.Instance.Currency);
         }
     }
 
