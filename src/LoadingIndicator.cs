@@ -2,7 +2,6 @@ using UnityEngine;
 
 
     public class LoadingIndicator : GarnoNo.RGMonoBehaviour {
-        public LoadingIndicator() { }
         void Start() {
 
         }

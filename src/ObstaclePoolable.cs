@@ -7,8 +7,6 @@ using GarnoNo;
 /// </summary>
 public class ObstaclePoolable : PoolableObject {
 
-    public ObstaclePoolable() { }
-
     public override void Init() {
         
     }

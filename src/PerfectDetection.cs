@@ -5,7 +5,6 @@ public class PerfectDetection : RGMonoBehaviour {
 
     [SerializeField] private BallController ballController = null;
 
-    public PerfectDetection() { }
     /// <summary>
     /// A dead ball ignores every trigger, rings and bonus rings alike.
     /// </summary>

@@ -4,7 +4,6 @@ using GarnoNo;
 
 public class PerfectPoints : RGMonoBehaviour {
 
-    public PerfectPoints() { }
     private void OnTriggerEnter(Collider other) {
         
         if (other.gameObject.tag == "Ball") {

@@ -4,8 +4,6 @@ using UnityEngine;
 
 
     public class PopupInputDisabler : PopupBase {
-        public PopupInputDisabler() { }
-
         /// <summary>
         /// The lifetime goes straight to Close, so closing is scheduled at init.
         /// </summary>

@@ -6,7 +6,6 @@ using UnityEngine;
     /// All behaviour comes from PopupBase; this type adds nothing.
     /// </summary>
     public class PopupLoading : PopupBase {
-        public PopupLoading() { }
         void Start() {
 
         }

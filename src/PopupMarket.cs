@@ -23,8 +23,6 @@ public class PopupMarket : PopupBase
 
     [SerializeField] TextMeshProUGUI rubyAmountText = null;
 
-    public PopupMarket() { }
-
     void OnEnable()
     {
 

@@ -9,8 +9,6 @@ public class PopupSettings : PopupBase {
     [SerializeField] private Animator soundButtonAnimator = null;
     [SerializeField] private GameObject consentButton = null;
 
-    public PopupSettings() { }
-
     public void Init() {
         // Animators show "active" as enabled: not disabled and not muted.
         hapticButtonAnimator.SetBool("IsActive", !RubyHapticManager.IsDisabled);
