@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test a job: J1-J13 played through the example host, J14-J16 by their public calls.</summary>
+/// <summary>One test a job: the game played through the example host; upgrades, difficulty and road vertices by their public calls.</summary>
 public class JobTests
 {
     const string Menu = "Canvas/SafeArea/StartMenu/", Top = "Canvas/SafeArea/TopBar/", Market = "Canvas/Popups/PopupMarket/";
@@ -18,7 +18,7 @@ public class JobTests
         Play.Shown().Where(l => l.StartsWith(Market + items) && l.Contains("/State: ")).Select(l => l.Split(": ")[1]).ToArray();
 
     [Fact]
-    public void J1_Launch_ShowsSavedRoadBestGemsBadgeAndStartsSdks()
+    public void Launch_ShowsSavedRoadBestGemsBadgeAndStartsSdks()
     {
         Play.Start("--screen 750x1500", () =>
         {
@@ -40,7 +40,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_StartRoad_TapOpensTopBarAndDropsFirstRoadPieceAfter4s()
+    public void StartRoad_TapOpensTopBarAndDropsFirstRoadPieceAfter4s()
     {
         Play.Start();
         Play.Run("wait 1");
@@ -60,7 +60,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_Rings_SphereScoresWithPraiseAndMissedRingBreaksAndFalls()
+    public void Rings_SphereScoresWithPraiseAndMissedRingBreaksAndFalls()
     {
         Play.Start();
         Play.Run("tap", "wait 1");
@@ -80,7 +80,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_BonusStage_WidensViewPopsRingsInTurnAndFinalSphereIsBullseye()
+    public void BonusStage_WidensViewPopsRingsInTurnAndFinalSphereIsBullseye()
     {
         Play.Start();
         Play.Run("tap", "wait 1");
@@ -102,7 +102,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_RoadComplete_ShowsRoadScoreGemsExtraOfferSplatThenTapGoesToNextRoad()
+    public void RoadComplete_ShowsRoadScoreGemsExtraOfferSplatThenTapGoesToNextRoad()
     {
         Play.Start(saved: () => PlayerPrefs.SetInt("GameCount", 2));
         Play.Run("tap", "wait 1");
@@ -121,7 +121,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_GameOver_OffersContinueWithCountdownThenNoThanksShowsScoresAndTapRestarts()
+    public void GameOver_OffersContinueWithCountdownThenNoThanksShowsScoresAndTapRestarts()
     {
         Play.Start();
         Play.Run("tap", "wait 1", "hit Pool/Ring#1/Sphere", "hit Pool/Ring#1", "hit Pool/Ring#2");
@@ -142,7 +142,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_ReviveByVideo_PlayGoesOnWhereBallDiedAfterTap()
+    public void ReviveByVideo_PlayGoesOnWhereBallDiedAfterTap()
     {
         Play.Start();
         Play.Run("tap", "wait 1", "hit Pool/Ring#1", "hit Pool/Obstacle#1", "wait 1");
@@ -159,7 +159,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_ContinueWithNoVideo_ShowsLoadingFor3sThenScores()
+    public void ContinueWithNoVideo_ShowsLoadingFor3sThenScores()
     {
         Play.Start("--no-ads");
         Play.Run("tap", "wait 1", "hit Pool/Ring#1", "hit Pool/Obstacle#1", "wait 1", "press Canvas/Continue/Continue", "wait 2.5");
@@ -173,7 +173,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_ExtraGems_VideoGives100GemsWithAnimation()
+    public void ExtraGems_VideoGives100GemsWithAnimation()
     {
         Play.Start(saved: () => PlayerPrefs.SetInt("GameCount", 2));
         Play.Run("tap", "wait 1", "hit Pool/Obstacle#1", "wait 1", "press Canvas/Continue/NoThanks", "wait 1");
@@ -189,7 +189,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_Market_ShowsStatesBuysWatchesFollowsSelectsAndScrollTicks()
+    public void Market_ShowsStatesBuysWatchesFollowsSelectsAndScrollTicks()
     {
         Play.Start(saved: () => PlayerPrefs.SetFloat("Currency", 60));
         Play.Run("wait 1", "press " + Menu + "MenuButtons/Market", "wait 0.3");
@@ -229,7 +229,7 @@ public class JobTests
     static Mesh BallMesh() => Host.Find("Ball/Model").GetComponent<MeshFilter>().mesh;
 
     [Fact]
-    public void J10_RoadLook_SelectedRoadTexturesGoOnRoadAndEndGlowPulses()
+    public void RoadLook_SelectedRoadTexturesGoOnRoadAndEndGlowPulses()
     {
         Play.Start(saved: () => PlayerPrefs.SetFloat("Currency", 75));
         var handler = Host.Find("Road").GetComponent<RoadTextureHandler>();
@@ -246,7 +246,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_Settings_TogglesRestoreAndConsentUnderGdpr()
+    public void Settings_TogglesRestoreAndConsentUnderGdpr()
     {
         const string P = "Canvas/Popups/PopupSettings/";
         Play.Start("--gdpr");
@@ -266,7 +266,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_ButtonFeel_PressGivesLightHapticAndClickAndIgnoresTapsFor02s()
+    public void ButtonFeel_PressGivesLightHapticAndClickAndIgnoresTapsFor02s()
     {
         Play.Start();
         Play.Run("wait 1");
@@ -291,7 +291,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J13_AdPacing_InterstitialOnRestartOnlyAfterIntervalAndNeverAfterNoAds()
+    public void AdPacing_InterstitialOnRestartOnlyAfterIntervalAndNeverAfterNoAds()
     {
         Play.Start();
         Assert.DoesNotContain("ad interstitial", RestartAt(24.5f)); // the interval counts from the launch
@@ -311,7 +311,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J14_Upgrades_GetUpgradeWithIdGivesFirstEntryWithThatIdOrNull()
+    public void Upgrades_GetUpgradeWithIdGivesFirstEntryWithThatIdOrNull()
     {
         var manager = new GameObject("Upgrades").AddComponent<UpgradeManager>();
         manager.UpgradeInfo = new ReorderableUpgradeList();
@@ -322,7 +322,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J15_Difficulty_ZeroBelowStartCurveBetweenAndItsEndPastMax()
+    public void Difficulty_ZeroBelowStartCurveBetweenAndItsEndPastMax()
     {
         var difficulty = ScriptableObject.CreateInstance<BaseDifficultyScript>();
         difficulty.StartingLevel = 2;
@@ -335,7 +335,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J16_RoadVertex_AddsPositionsAndConvertsToPositionAndIndex()
+    public void RoadVertex_AddsPositionsAndConvertsToPositionAndIndex()
     {
         var a = new RoadVertex { Vertex = new Vector3(1, 2, 3), Normal = Vector3.up, Index = 7 };
         var b = new RoadVertex { Vertex = new Vector3(10, 20, 30), Index = 9 };
