@@ -112,21 +112,21 @@ public class TopBarHandler : RGMonoBehaviour
     {
         gameObject.GetComponent<CanvasGroup>().alpha = 1f;
 
-        float str = 0f;
-        float delayt = 0.05f;
-        float t = 0.1f;
+        float delay = 0f;
+        float delayTime = 0.05f;
+        float time = 0.1f;
         
-        PopElementIn(currentRoadText.gameObject, t, str);
-        PopElementIn(nextRoadText.gameObject, t, str);
-        PopElementIn(topMenuStick.gameObject, t, str);
+        PopElementIn(currentRoadText.gameObject, time, delay);
+        PopElementIn(nextRoadText.gameObject, time, delay);
+        PopElementIn(topMenuStick.gameObject, time, delay);
 
-        str += delayt;
+        delay += delayTime;
         
-        PopElementIn(rubyGroup, t, str);
+        PopElementIn(rubyGroup, time, delay);
 
-        str += delayt;
+        delay += delayTime;
 
-        PopElementIn(currentScoreText.gameObject, t, str);
+        PopElementIn(currentScoreText.gameObject, time, delay);
 
     }
 
@@ -159,9 +159,9 @@ public class TopBarHandler : RGMonoBehaviour
 
         if (isContinue)
         {
-            float t = 0.3f;
+            float time = 0.3f;
                   
-            PopElementIn(taptoStart.gameObject, t, 0f);
+            PopElementIn(taptoStart.gameObject, time, 0f);
                  
             iTween.ValueTo(taptoStart.gameObject, iTween.Hash(
                 "name", "TaptoStartIncrease",
@@ -174,7 +174,7 @@ public class TopBarHandler : RGMonoBehaviour
                 "looptype", iTween.LoopType.pingPong
             ));
                  
-            PopElementIn(tutorialsBar, t, 0.2f);
+            PopElementIn(tutorialsBar, time, 0.2f);
         }
     }
     
@@ -209,18 +209,18 @@ public class TopBarHandler : RGMonoBehaviour
     /// </summary>
     public void CanvasClosing()
     {
-        float str = 0f;
-        float delayt = 0.05f;
-        float t = 0.1f;
+        float delay = 0f;
+        float delayTime = 0.05f;
+        float time = 0.1f;
 
-        str += delayt;
+        delay += delayTime;
 
         iTween.ScaleTo(currentScoreText.gameObject, iTween.Hash("scale", new Vector3(0f,0f,0f),
             "easetype", iTween.EaseType.easeInBack,
-            "time", t,
+            "time", time,
             "onstarttarget", gameObject,
             "onstart", "PopOutSound",
-            "delay",str));
+            "delay",delay));
 
     }
 
