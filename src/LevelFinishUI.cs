@@ -23,7 +23,7 @@ public class LevelFinishUI : RGMonoBehaviour
 	void Start()
 	{
 		// Every element starts at zero scale so PopElementIn can scale each one up to one.
-		levelText.transform.localScale = scorePanel.transform.localScale = rubyAmountText.transform.localScale = rubyIcon.transform.localScale = tapToContinue.transform.localScale = completeText.transform.localScale = levelText.transform.localScale = Vector3.zero;
+		levelText.transform.localScale = scorePanel.transform.localScale = rubyAmountText.transform.localScale = rubyIcon.transform.localScale = tapToContinue.transform.localScale = completeText.transform.localScale = Vector3.zero;
 		canvasGroup.alpha = 0;
 
 		// Hidden until PopIn reactivates it; Update then stops polling for restart taps.
